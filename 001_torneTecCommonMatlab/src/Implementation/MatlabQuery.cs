@@ -23,18 +23,18 @@ namespace torneTec.Common.Matlab.Implementation
             string matlabBuild = string.Empty;
             try
             {
-                RegistryKey matlabAppCLSID = Registry.ClassesRoot.OpenSubKey(@"Matlab.Application\CurVer");
+                using RegistryKey matlabAppCLSID = Registry.ClassesRoot.OpenSubKey(@"Matlab.Application\CurVer");
                 //Get the CLSID subkey for the active version of Matlab.Application
                 if (matlabAppCLSID != null)
                 {
                     string activeMatlabAppCLSID = (string)matlabAppCLSID.GetValue(string.Empty);
-                    RegistryKey activeCLSID = Registry.ClassesRoot.OpenSubKey(activeMatlabAppCLSID + @"\CLSID");
+                    using RegistryKey activeCLSID = Registry.ClassesRoot.OpenSubKey(activeMatlabAppCLSID + @"\CLSID");
                     if (activeCLSID != null)
                     {
                         string activeCLSIDValue = (string)activeCLSID.GetValue(string.Empty);
 
                         //Get the LocalServer32 subkey with the CLSID value of the active Matlab COM server
-                        RegistryKey activeLocalServer32 = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + activeCLSIDValue + @"\LocalServer32");
+                        using RegistryKey activeLocalServer32 = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + activeCLSIDValue + @"\LocalServer32");
                         if (activeLocalServer32 != null)
                         {
                             string activeLocalServer = (string)activeLocalServer32.GetValue(string.Empty);
@@ -330,7 +330,7 @@ namespace torneTec.Common.Matlab.Implementation
                             }
                             else
                             {
-                                return false;
+                                matlabRoot = string.Empty;
                             }
                         }
                     }
