@@ -290,20 +290,15 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             XmlWriterSettings settings = new() { Indent = true, IndentChars = "  ", NewLineOnAttributes = true };
             xmlWriter = XmlWriter.Create(this.SerializationFilePath, settings);
             XmlDocument xmlDoc = new();
-            var nodeType = Matlab.Properties.Resources.NodeTypeElement;
-            var rootName = Matlab.Properties.Resources.NodeMatlabIntegrationInfo;
-            XmlNode root = xmlDoc.CreateNode(nodeType, rootName, string.Empty);
+            XmlNode root = xmlDoc.CreateNode(Matlab.Properties.Resources.NodeTypeElement, Matlab.Properties.Resources.NodeMatlabIntegrationInfo, string.Empty);
             xmlDoc.AppendChild(root);
 
             // serialize MATLAB installations added by end-users
             foreach (string installationPath in this.customMatlabInstallations)
                 {
-                var elementType = Matlab.Properties.Resources.NodeTypeElement;
-                var elementName = Matlab.Properties.Resources.NodeUserDefinedMatlabInstallation;
-                XmlNode element = xmlDoc.CreateNode(elementType, elementName, string.Empty);
+                XmlNode element = xmlDoc.CreateNode(Matlab.Properties.Resources.NodeTypeElement, Matlab.Properties.Resources.NodeUserDefinedMatlabInstallation, string.Empty);
                 XmlAttributeCollection nodeAttributes = element.Attributes;
-                var matlabRootName = Matlab.Properties.Resources.AttributeMatlabRoot;
-                XmlAttribute matlabRootAtt = xmlDoc.CreateAttribute(matlabRootName);
+                XmlAttribute matlabRootAtt = xmlDoc.CreateAttribute(Matlab.Properties.Resources.AttributeMatlabRoot);
                 matlabRootAtt.InnerText = installationPath;
                 if (nodeAttributes != null)
                     {
@@ -316,20 +311,15 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             InstallServiceProvider provider = new();
             foreach (MatlabTornetecInstallationPair pair in this.matlabTornetecInstallationPairs)
                 {
-                var itemType = Matlab.Properties.Resources.NodeTypeElement;
-                var itemName = Matlab.Properties.Resources.NodeMatlabIntegrationItem;
-                XmlNode node = xmlDoc.CreateNode(itemType, itemName, string.Empty);
+                XmlNode node = xmlDoc.CreateNode(Matlab.Properties.Resources.NodeTypeElement, Matlab.Properties.Resources.NodeMatlabIntegrationItem, string.Empty);
                 XmlAttributeCollection nodeAttributes = node.Attributes;
-                var installSetRootName = Matlab.Properties.Resources.AttributeInstallationSetRoot;
-                XmlAttribute installSetRootAtt = xmlDoc.CreateAttribute(installSetRootName);
+                XmlAttribute installSetRootAtt = xmlDoc.CreateAttribute(Matlab.Properties.Resources.AttributeInstallationSetRoot);
                 installSetRootAtt.InnerText = pair.InstallationSetRoot;
                 _ = nodeAttributes?.Append(installSetRootAtt);
-                var pairMatlabRootName = Matlab.Properties.Resources.AttributeMatlabRoot;
-                XmlAttribute matlabRootAtt = xmlDoc.CreateAttribute(pairMatlabRootName);
+                XmlAttribute matlabRootAtt = xmlDoc.CreateAttribute(Matlab.Properties.Resources.AttributeMatlabRoot);
                 matlabRootAtt.InnerText = pair.MatlabInstallationRoot;
                 _ = nodeAttributes?.Append(matlabRootAtt);
-                var isPreferredName = Matlab.Properties.Resources.AttributeIsPreferredMatlab;
-                XmlAttribute isPreferredMatlabAtt = xmlDoc.CreateAttribute(isPreferredName);
+                XmlAttribute isPreferredMatlabAtt = xmlDoc.CreateAttribute(Matlab.Properties.Resources.AttributeIsPreferredMatlab);
                 isPreferredMatlabAtt.InnerText = XmlConvert.ToString(pair.IsPreferredMatlabInstallation);
                 _ = nodeAttributes?.Append(isPreferredMatlabAtt);
                 _ = root.AppendChild(node);
@@ -728,28 +718,24 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             {
             if (key != null)
                 {
-                object activeVersionValue = key.GetValue("ActiveVersion");
-                var activeVersionString = activeVersionValue as string;
+                var activeVersionString = key.GetValue("ActiveVersion") as string;
                 if (!string.IsNullOrEmpty(activeVersionString))
                     {
                     using (RegistryKey activeVersionSubKey = key.OpenSubKey(activeVersionString))
                         {
                         if (activeVersionSubKey != null)
                             {
-                            object activeSetValue = activeVersionSubKey.GetValue("ActiveSet");
-                            var activeSetString = activeSetValue as string;
+                            var activeSetString = activeVersionSubKey.GetValue("ActiveSet") as string;
                             if (!string.IsNullOrEmpty(activeSetString))
                                 {
                                 using (RegistryKey activeSetSubKey = activeVersionSubKey.OpenSubKey(activeSetString))
                                     {
                                     if (activeSetSubKey != null)
                                         {
-                                        object matlabDirValue = activeSetSubKey.GetValue("MatlabDir");
-                                        var matlabDirString = matlabDirValue as string;
+                                        var matlabDirString = activeSetSubKey.GetValue("MatlabDir") as string;
                                         if (!string.IsNullOrEmpty(matlabDirString) && DirectoryInfoEx.NormalizedFullName(new DirectoryInfo(matlabDirString)) == DirectoryInfoEx.NormalizedFullName(new DirectoryInfo(matlabRoot)))
                                             {
-                                            object torneTecPathValue = activeSetSubKey.GetValue("torneTecPath");
-                                            var torneTecPathString = torneTecPathValue as string;
+                                            var torneTecPathString = activeSetSubKey.GetValue("torneTecPath") as string;
                                             if (!string.IsNullOrEmpty(torneTecPathString))
                                                 {
                                                 result.Add(torneTecPathString);
@@ -905,8 +891,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             catch (Exception ex)
                 {
                 System.Diagnostics.Trace.WriteLine("CheckWritePermission failed: " + ex.Message);
-                var readOnlyMessage = Matlab.Properties.Resources.ErrorReadOnlyFlagClearException;
-                throw new InstallServiceException(readOnlyMessage, ex);
+                throw new InstallServiceException(Matlab.Properties.Resources.ErrorReadOnlyFlagClearException, ex);
                 }
             }
 
@@ -918,8 +903,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
         catch (Exception ex)
             {
             System.Diagnostics.Trace.WriteLine("CheckWritePermission failed: " + ex.Message);
-            var accessMessage = Matlab.Properties.Resources.ErrorXmlFileAccessException;
-            throw new InstallServiceException(accessMessage, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorXmlFileAccessException, ex);
             }
         finally
             {
@@ -1062,15 +1046,13 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             {
             DirectorySecurity accessControl = directoryInfo.GetAccessControl();
             CanonicalizeDacl(accessControl);
-            var everyoneAccount = GetEveryoneAccountName();
-            accessControl.AddAccessRule(new FileSystemAccessRule(everyoneAccount, FileSystemRights.Modify, AccessControlType.Allow));
+            accessControl.AddAccessRule(new FileSystemAccessRule(GetEveryoneAccountName(), FileSystemRights.Modify, AccessControlType.Allow));
             directoryInfo.SetAccessControl(accessControl);
             }
         catch (Exception ex)
             {
             System.Diagnostics.Trace.WriteLine(ex.Message);
-            var message = Matlab.Properties.Resources.ErrorAddingAccessRightsException;
-            throw new InstallServiceException(message, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorAddingAccessRightsException, ex);
             }
         }
 
@@ -1084,8 +1066,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             {
             FileSecurity accessControl = fileInfo.GetAccessControl();
             CanonicalizeDacl(accessControl);
-            var everyoneAccount = GetEveryoneAccountName();
-            accessControl.AddAccessRule(new FileSystemAccessRule(everyoneAccount, FileSystemRights.Modify, AccessControlType.Allow));
+            accessControl.AddAccessRule(new FileSystemAccessRule(GetEveryoneAccountName(), FileSystemRights.Modify, AccessControlType.Allow));
             fileInfo.SetAccessControl(accessControl);
             result = true;
             }
@@ -1178,8 +1159,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
                 }
 
             System.Diagnostics.Trace.WriteLine("ReadMatlabIntegrationXmlFile failed: " + ex.Message);
-            var message = Matlab.Properties.Resources.ErrorUnexpectedExceptionInInitialize;
-            throw new InstallServiceException(message, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorUnexpectedExceptionInInitialize, ex);
             }
 
         if (createIfNotExists)
@@ -1198,8 +1178,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
                     }
 
                 System.Diagnostics.Trace.WriteLine("ReadMatlabIntegrationXmlFile failed: " + ex.Message);
-                var message = Matlab.Properties.Resources.ErrorUnexpectedExceptionInInitialize;
-                throw new InstallServiceException(message, ex);
+                throw new InstallServiceException(Matlab.Properties.Resources.ErrorUnexpectedExceptionInInitialize, ex);
                 }
             }
 
@@ -1357,8 +1336,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
                 System.Diagnostics.Trace.WriteLine("ReadMatlabIntegrationXMLFile failed: " + ex.Message);
                 this.fileErrorCode = MatlabIntegrationErrorCode.FileCorrupted;
                 this.fileErrorMessage = ex.Message;
-                var message = Matlab.Properties.Resources.ErrorReadingXMLFileFailed;
-                throw new InstallServiceException(message, ex);
+                throw new InstallServiceException(Matlab.Properties.Resources.ErrorReadingXMLFileFailed, ex);
                 }
             finally
                 {
@@ -1443,8 +1421,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
         catch (Exception ex)
             {
             System.Diagnostics.Trace.WriteLine("ReaddSPACEInstallations failed: " + ex.Message);
-            var message = Matlab.Properties.Resources.ErrorReadingTornetecInstallations;
-            throw new InstallServiceException(message, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorReadingTornetecInstallations, ex);
             }
         }
 
@@ -1634,8 +1611,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             System.Diagnostics.Trace.WriteLine("WriteEmptySerializaionFile failed: " + ex.Message);
             this.fileErrorCode = MatlabIntegrationErrorCode.NoAccessRights;
             this.fileErrorMessage = ex.Message;
-            var message = Matlab.Properties.Resources.ErrorCreatingEmptySerializationFileException;
-            throw new InstallServiceException(message, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorCreatingEmptySerializationFileException, ex);
             }
 
         try
@@ -1644,9 +1620,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             XmlWriterSettings settings = new() { Indent = true, IndentChars = "  ", NewLineOnAttributes = true };
             xmlWriter = XmlWriter.Create(this.SerializationFilePath, settings);
             XmlDocument xmlDoc = new();
-            var nodeType = Matlab.Properties.Resources.NodeTypeElement;
-            var rootName = Matlab.Properties.Resources.NodeMatlabIntegrationInfo;
-            XmlNode root = xmlDoc.CreateNode(nodeType, rootName, string.Empty);
+            XmlNode root = xmlDoc.CreateNode(Matlab.Properties.Resources.NodeTypeElement, Matlab.Properties.Resources.NodeMatlabIntegrationInfo, string.Empty);
             _ = xmlDoc.AppendChild(root);
             xmlDoc.Save(xmlWriter);
             xmlWriter.Close();
@@ -1662,8 +1636,7 @@ public class MatlabIntegrationInfo : IMatlabIntegrationInfo
             System.Diagnostics.Trace.WriteLine("WriteEmptySerializaionFile failed: " + ex.Message);
             this.fileErrorCode = MatlabIntegrationErrorCode.UnexpectedFailure;
             this.fileErrorMessage = ex.Message;
-            var message = Matlab.Properties.Resources.ErrorSaveChangesException;
-            throw new InstallServiceException(message, ex);
+            throw new InstallServiceException(Matlab.Properties.Resources.ErrorSaveChangesException, ex);
             }
         finally
             {
