@@ -1232,33 +1232,33 @@ namespace torneTec.Common.Matlab.Implementation
         }
         else // no Real-Time Workshop contents file, try the coder contents files
         {
-          foreach (string coderContentPath in InstallService.ConstCoderContentsSubpaths)
+          foreach (string coderContentsSubpath in InstallService.ConstCoderContentsSubpaths)
           {
-            string coderContentsPath = Path.Combine(this.path, coderContentPath);
+            string coderContentsPath = Path.Combine(this.path, coderContentsSubpath);
             if (File.Exists(coderContentsPath))
             {
-              using (StreamReader sr1 = new StreamReader(coderContentsPath))
+              using (StreamReader sr = new StreamReader(coderContentsPath))
               {
-                string firstLine1 = sr1.ReadLine() ?? string.Empty;
-                string secondline1 = sr1.ReadLine();
+                string firstLine = sr.ReadLine() ?? string.Empty;
+                string secondline = sr.ReadLine();
 
-                if (secondline1 != null) 
+                if (secondline != null) 
                 { 
-                  secondline1 = secondline1.TrimStart((char[])null); 
+                  secondline = secondline.TrimStart((char[])null); 
                 } 
                 else 
                 { 
-                  secondline1 = string.Empty; 
+                  secondline = string.Empty; 
                 }
 
-                Match matchResult1 = Regex.Match(secondline1, @"\ (?<Short>\d+(\.\d+(\.\d+)?)?)\ +((?<Display>\([A-z].*\))\ +)?(?<Date>\d+\-\w+\-\d+)");
-                if (matchResult1.Success && matchResult1.Groups.Count >= 3)
+                Match matchResult = Regex.Match(secondline, @"\ (?<Short>\d+(\.\d+(\.\d+)?)?)\ +((?<Display>\([A-z].*\))\ +)?(?<Date>\d+\-\w+\-\d+)");
+                if (matchResult.Success && matchResult.Groups.Count >= 3)
                 {
-                  this.realTimeWorkshopVersionShort = matchResult1.Groups["Short"].Value;
-                  this.realTimeWorkshopVersionNormal = firstLine1.TrimStart(new char[] { '%' }).TrimStart(new char[] { ' ' }) +
-                                                       " Version " + matchResult1.Groups["Short"].Value;
+                  this.realTimeWorkshopVersionShort = matchResult.Groups["Short"].Value;
+                  this.realTimeWorkshopVersionNormal = firstLine.TrimStart(new char[] { '%' }).TrimStart(new char[] { ' ' }) +
+                                                       " Version " + matchResult.Groups["Short"].Value;
                   this.realTimeWorkshopVersionLong = this.realTimeWorkshopVersionNormal + @" " +
-                                                     matchResult1.Groups["Display"].Value + @" " + matchResult1.Groups["Date"].Value;
+                                                     matchResult.Groups["Display"].Value + @" " + matchResult.Groups["Date"].Value;
                   // if no display string was read, there remains a double whitespace that needs to be removed
                   this.realTimeWorkshopVersionLong = this.realTimeWorkshopVersionLong.Replace(@"  ", @" ");
                   break;
